@@ -1,0 +1,4 @@
+//体力が自動回復するオブジェクトの印
+public interface IAutoheal
+{
+}

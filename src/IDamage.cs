@@ -1,0 +1,5 @@
+//ダメージを受けるオブジェクトのインターフェース
+public interface IDamage
+{
+    void Damage();
+}

@@ -1,0 +1,5 @@
+//ゲーム終了時の挙動のインターフェース
+public interface IGameEndActions
+{
+    void GameEndAction();
+}

@@ -1,0 +1,7 @@
+using System.Collections;
+
+//ゲーム開始待ちのインターフェース
+public interface IGameStartWait
+{
+    IEnumerator GameStartWait(float waitseconds);
+}

@@ -1,0 +1,5 @@
+//ミス（機材やクルーへの攻撃）を数えるインターフェース
+public interface IMistake
+{
+    void Mistake();
+}

@@ -1,0 +1,5 @@
+//戦闘員（プレイヤーとNPC）のインターフェース
+public interface ISENTOUINControl
+{
+    int GetHP();
+}
