@@ -43,7 +43,7 @@ namespace UnityEngine
         public bool Equals(Vector3 other) => x == other.x && y == other.y && z == other.z;
         public override bool Equals(object obj) => obj is Vector3 v && Equals(v);
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-        public override string ToString() => $"({x:0.0}, {y:0.0}, {z:0.0})";
+        public override string ToString() => $"({MathF.Round(x, 1) + 0f:0.0}, {MathF.Round(y, 1) + 0f:0.0}, {MathF.Round(z, 1) + 0f:0.0})";
     }
 
     public struct Quaternion
