@@ -19,6 +19,25 @@ public abstract class Fresh : IDisposable
         Application.persistentDataPath = folder;
     }
 
+    /// <summary>Starts the game on a scene as the start does.</summary>
+    protected static void Play(string scene)
+    {
+        Scenes.Register();
+        Engine.Start(scene);
+    }
+
+    /// <summary>Runs until the time, then feeds one device event.</summary>
+    protected static void At(double time, string control, float x, float y = 0)
+    {
+        Engine.RunUntil(time);
+        UnityEngine.InputSystem.InputSystem.Feed(control, new Vector2(x, y));
+    }
+
+    protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
+
+    protected static object Field(object target, string name) =>
+        target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(target);
+
     public void Dispose()
     {
         if (Directory.Exists(folder)) Directory.Delete(folder, true);
