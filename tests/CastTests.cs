@@ -8,12 +8,6 @@ using Xunit;
 /// <summary>Jobs 13 to 16 on the example's game scene: the characters play the round by themselves.</summary>
 public class CastTests : Fresh
 {
-    static void Until(System.Func<bool> condition, double seconds)
-    {
-        double end = Time.time + seconds;
-        while (!condition()) { Assert.True(Time.time < end, "timed out"); Engine.Frame(); }
-    }
-
     static float ToNearestHero(GameObject from) =>
         new[] { "Hero_0", "Hero_1" }.Min(h => Vector3.Distance(from.transform.position, GameObject.Find(h).transform.position));
 

@@ -33,6 +33,13 @@ public abstract class Fresh : IDisposable
         UnityEngine.InputSystem.InputSystem.Feed(control, new Vector2(x, y));
     }
 
+    /// <summary>Runs frame by frame until the condition holds, failing after the time given.</summary>
+    protected static void Until(Func<bool> condition, double seconds)
+    {
+        double end = Time.time + seconds;
+        while (!condition()) { Assert.True(Time.time < end, "timed out"); Engine.Frame(); }
+    }
+
     protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
     protected static object Field(object target, string name) =>

@@ -12,13 +12,6 @@ public class RoundTests : Fresh
     static GameObject Player => GameObject.Find("Player");
     static GameManager Manager => Find<GameManager>("GameManager");
 
-    /// <summary>Runs frame by frame until the condition holds, failing after the time given.</summary>
-    static void Until(Func<bool> condition, double seconds)
-    {
-        double end = Time.time + seconds;
-        while (!condition()) { Assert.True(Time.time < end, "timed out"); Engine.Frame(); }
-    }
-
     [Fact]
     public void CountdownShowsThreeTwoOneThenHidesAndOnlyThenThePlayerMoves()
     {

@@ -111,7 +111,7 @@ namespace UnityEngine.InputSystem
         }
     }
 
-    public enum InputActionPhase { Disabled, Waiting, Started, Performed, Canceled }
+    public enum InputActionPhase { Started, Performed, Canceled }
 
     public class InputAction
     {

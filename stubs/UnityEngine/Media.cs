@@ -14,15 +14,13 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         public float length { get; internal set; }
-        public float normalizedTime { get; internal set; }
     }
 
     public class Animator : Behaviour
     {
         static readonly Dictionary<int, string> names = new Dictionary<int, string>();
         readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
-        AnimationClip state;
-        float stateTime;
+        AnimationClip state, next;
 
         /// <summary>The states, as placeholder clips the scene gives; the first is the default.</summary>
         public AnimationClip[] clips { get; set; } = new AnimationClip[0];
@@ -42,24 +40,19 @@ namespace UnityEngine
         public void SetBool(int id, bool value) => parameters[id] = value;
         public void SetTrigger(int id) { parameters[id] = true; lastTrigger = names[id]; }
         public void ResetTrigger(int id) => parameters[id] = false;
-        public float GetFloat(int id) => parameters.TryGetValue(id, out var v) ? (float)v : 0;
-        public bool GetBool(int id) => parameters.TryGetValue(id, out var v) && (bool)v;
 
-        public void Play(int stateNameHash)
+        /// <summary>The state named by the hash becomes current at the next Update.</summary>
+        public void Play(int stateNameHash) => next = clips.FirstOrDefault(c => StringToHash(c.name) == stateNameHash);
+
+        public void Update(float deltaTime)
         {
-            state = clips.FirstOrDefault(c => StringToHash(c.name) == stateNameHash) ?? State;
-            stateTime = 0;
+            state = next ?? State;
+            next = null;
         }
-
-        public void Update(float deltaTime) => stateTime += deltaTime;
 
         AnimationClip State => state ??= clips.FirstOrDefault();
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            float length = State?.length ?? 0;
-            return new AnimatorStateInfo { length = length, normalizedTime = length > 0 ? stateTime / length : 0 };
-        }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { length = State?.length ?? 0 };
     }
 
     /// <summary>A placeholder clip: a name and a length in seconds.</summary>
@@ -101,9 +94,7 @@ namespace UnityEngine
     /// <summary>A blank placeholder texture.</summary>
     public class Texture2D : Texture
     {
-        public int width { get; }
-        public int height { get; }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public class Material : Object
