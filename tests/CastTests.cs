@@ -76,9 +76,7 @@ public class CastTests : Fresh
     [Fact]
     public void ResultShowsTheRankingWithThisScoreSavesItAndSpaceGoesToTheTitle()
     {
-        string file = Path.Combine(folder, ".savedata.json");
-        Directory.CreateDirectory(folder);
-        File.WriteAllText(file, "{\"Default\":false,\"Score\":[18,16,14,12,10,8,6,2,1,0]}");
+        string file = SaveFile("{\"Default\":false,\"Score\":[18,16,14,12,10,8,6,2,1,0]}");
         Play("GameScene");
         Engine.RunUntil(3.5);
         Find<PlayerControl>("Player").Damage();

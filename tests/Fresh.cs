@@ -40,6 +40,15 @@ public abstract class Fresh : IDisposable
         while (!condition()) { Assert.True(Time.time < end, "timed out"); Engine.Frame(); }
     }
 
+    /// <summary>Writes a ranking into the save file, as an earlier round would have; returns the file's path.</summary>
+    protected string SaveFile(string json)
+    {
+        Directory.CreateDirectory(folder);
+        string file = Path.Combine(folder, ".savedata.json");
+        File.WriteAllText(file, json);
+        return file;
+    }
+
     protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
     protected static object Field(object target, string name) =>

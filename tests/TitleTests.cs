@@ -30,9 +30,7 @@ public class TitleTests : Fresh
     [Fact]
     public void DeleteResetsTheRankingOnlyAfterTheRulesHaveBeenOpenASecond()
     {
-        string file = Path.Combine(folder, ".savedata.json");
-        Directory.CreateDirectory(folder);
-        File.WriteAllText(file, "{\"Default\":false,\"Score\":[9,8,7,6,5,4,3,2,1,0]}");
+        string file = SaveFile("{\"Default\":false,\"Score\":[9,8,7,6,5,4,3,2,1,0]}");
         Play("MenuScene");
         At(1, "<Keyboard>/z", 1);
         At(1.1, "<Keyboard>/z", 0);

@@ -34,7 +34,7 @@ namespace UnityEngine
 
         internal Vector3 Min => transform.position + transform.rotation * center - HalfSize;
         internal Vector3 Max => transform.position + transform.rotation * center + HalfSize;
-        internal bool Live => enabled && !gameObject.destroyed && gameObject.activeInHierarchy;
+        internal bool Live => enabled && gameObject.activeInHierarchy;
 
         internal bool Overlaps(Collider other) =>
             Min.x < other.Max.x && other.Min.x < Max.x && Min.y < other.Max.y && other.Min.y < Max.y && Min.z < other.Max.z && other.Min.z < Max.z;
