@@ -95,6 +95,19 @@ public class RoundTests : Fresh
     }
 
     [Fact]
+    public void TheRightStickTurnsTheCameraAtARateAsTheArrowKeysDo()
+    {
+        Play("GameScene");
+        At(4, "<Gamepad>/rightStick", -1, 0);
+        At(4.5, "<Gamepad>/rightStick", 0, 0);
+        var start = Player.transform.position;
+        At(5, "<Gamepad>/leftStick", 0, 1);
+        At(7, "<Gamepad>/leftStick", 0, 0);
+        var walked = Player.transform.position - start;
+        Assert.True(Math.Atan2(-walked.x, walked.z) * 180 / Math.PI > 15);
+    }
+
+    [Fact]
     public void AHeroThePlayerAttacksHitsBackUntilThePlayerIsDownThenTheHpComesBack()
     {
         Play("GameScene");

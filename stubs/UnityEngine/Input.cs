@@ -1,8 +1,11 @@
 // Stand-in for Unity's Input System: an actions asset read from its JSON, maps, actions, PlayerInput and the
 // host's typed device events, matched to actions only through the asset's bindings.
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine.InputSystem
 {
@@ -39,14 +42,15 @@ namespace UnityEngine.InputSystem
     internal class InputBinding
     {
         public string path;
+        public (float x, float y) scale = (1, 1);
         public readonly Dictionary<string, InputBinding> parts = new Dictionary<string, InputBinding>();
 
         public bool Uses(string control) => path == control || parts.Values.Any(p => p.path == control);
 
-        /// <summary>A 2DVector composite sums its parts and normalizes; a plain control gives its value.</summary>
+        /// <summary>A 2DVector composite sums its parts and normalizes; a plain control gives its value, scaled.</summary>
         public Vector2 Value()
         {
-            if (parts.Count == 0) return InputSystem.Read(path);
+            if (parts.Count == 0) { var v = InputSystem.Read(path); return new Vector2(v.x * scale.x, v.y * scale.y); }
             float Part(string name) => parts.TryGetValue(name, out var p) && InputSystem.Read(p.path).x >= 0.5f ? 1 : 0;
             return new Vector2(Part("right") - Part("left"), Part("up") - Part("down")).normalized;
         }
@@ -72,7 +76,7 @@ namespace UnityEngine.InputSystem
                 InputBinding composite = null;
                 foreach (var b in m.GetProperty("bindings").EnumerateArray())
                 {
-                    var binding = new InputBinding { path = b.GetProperty("path").GetString() };
+                    var binding = new InputBinding { path = b.GetProperty("path").GetString(), scale = Scale(b) };
                     if (Flag(b, "isPartOfComposite")) { composite.parts[b.GetProperty("name").GetString()] = binding; continue; }
                     map.actions.First(a => a.name == b.GetProperty("action").GetString()).bindings.Add(binding);
                     composite = Flag(b, "isComposite") ? binding : null;
@@ -82,6 +86,15 @@ namespace UnityEngine.InputSystem
             foreach (var s in root.GetProperty("controlSchemes").EnumerateArray())
                 asset.schemes.Add((s.GetProperty("name").GetString(), s.GetProperty("devices").EnumerateArray().Select(d => d.GetProperty("devicePath").GetString()).ToList()));
             return asset;
+        }
+
+        /// <summary>A binding's ScaleVector2(x=…,y=…) processor; no other processor is read.</summary>
+        static (float, float) Scale(JsonElement b)
+        {
+            var match = Regex.Match(b.TryGetProperty("processors", out var p) ? p.GetString() : "", @"ScaleVector2\(([^)]*)\)");
+            var values = match.Groups[1].Value.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(a => a.Split('='))
+                .ToDictionary(a => a[0].Trim(), a => float.Parse(a[1], CultureInfo.InvariantCulture));
+            return (values.GetValueOrDefault("x", 1), values.GetValueOrDefault("y", 1));
         }
 
         static bool Flag(JsonElement e, string name) => e.TryGetProperty(name, out var v) && v.GetBoolean();
