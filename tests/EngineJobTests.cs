@@ -3,7 +3,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1, 2 (keyboard), 17, 18 and 19 through the scripts on small scenes.</summary>
+/// <summary>Jobs 1, 2 (keyboard), 17 and 18 through the scripts on small scenes.</summary>
 public class EngineJobTests : Fresh
 {
     [Fact]
@@ -71,32 +71,5 @@ public class EngineJobTests : Fresh
         Assert.Equal(new Vector3(5, 0, 5), crew.transform.position);
         Engine.RunUntil(5.2);
         Assert.Equal(new Vector3(1, 0, 2), crew.transform.position);
-    }
-
-    [Theory]
-    [InlineData(false, Scenes.PushLayer, true)]
-    [InlineData(true, Scenes.PushLayer, false)]
-    [InlineData(false, Scenes.GroundLayer, false)]
-    public void WalkingIntoABodyPushesOnlyAMovableOneOnAPushLayer(bool kinematic, int layer, bool pushed)
-    {
-        CharacterController walker = null;
-        Rigidbody body = null;
-        Engine.RegisterScene("Push", () =>
-        {
-            var player = new GameObject("Player");
-            walker = player.AddComponent<CharacterController>();
-            var push = player.AddComponent<BasicRigidBodyPush>();
-            (push.canPush, push.pushLayers) = (true, 1 << Scenes.PushLayer);
-            var box = new GameObject("Box") { layer = layer };
-            box.transform.localPosition = new Vector3(1, 0, 0);
-            box.AddComponent<BoxCollider>();
-            body = box.AddComponent<Rigidbody>();
-            body.isKinematic = kinematic;
-        });
-        Engine.Start("Push");
-        walker.Move(new Vector3(0.3f, 0, 0));
-        Engine.Frame();
-        Assert.Equal(pushed ? new Vector3(1.1f, 0, 0) : Vector3.zero, body.velocity);
-        Assert.Equal(pushed, body.transform.position.x > 1);
     }
 }

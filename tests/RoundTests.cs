@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 7 to 16 on the example's game scene, loaded as the start loads it and fed device events.</summary>
+/// <summary>Jobs 7 to 16 and 19 on the example's game scene, loaded as the start loads it and fed device events.</summary>
 public class RoundTests : Fresh
 {
     static GameObject Player => GameObject.Find("Player");
@@ -177,6 +177,24 @@ public class RoundTests : Fresh
         At(6.6, "<Keyboard>/j", 0);
         Engine.RunUntil(6.7);
         Assert.Equal(2, player.MistakeSum);
+    }
+
+    [Theory]
+    [InlineData(false, Scenes.PushLayer, true)]
+    [InlineData(true, Scenes.PushLayer, false)]
+    [InlineData(false, Scenes.GroundLayer, false)]
+    public void WalkingIntoTheBoxPushesItSidewaysOnlyWhenMovableAndOnAPushLayer(bool kinematic, int layer, bool pushed)
+    {
+        Play("GameScene");
+        var box = GameObject.Find("Box");
+        (box.GetComponent<Rigidbody>().isKinematic, box.layer) = (kinematic, layer);
+        At(4, "<Keyboard>/d", 1);
+        At(6, "<Keyboard>/d", 0);
+        var position = box.transform.position;
+        Assert.Equal(pushed, position.x > 3.5f);
+        Assert.Equal((0f, -8f), (position.y, MathF.Round(position.z, 2)));
+        // The player stops at the box's side (half widths 0.3 and 0.5), not inside it.
+        Assert.InRange(position.x - Player.transform.position.x, 0.79f, pushed ? 3 : 0.81f);
     }
 
     [Fact]

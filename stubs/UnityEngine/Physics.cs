@@ -65,7 +65,8 @@ namespace UnityEngine
         public Vector3 velocity { get; private set; }
         protected override Vector3 HalfSize => new Vector3(radius, height / 2, radius);
 
-        /// <summary>Moves; stands on the top of a solid collider it sinks into, and reports each one it touches.</summary>
+        /// <summary>Moves; stands on the top of a solid collider it sinks into, stops at the side of any other,
+        /// and reports each one it touches (a side hit with the horizontal part of the move).</summary>
         public void Move(Vector3 motion)
         {
             var start = transform.position;
@@ -73,9 +74,18 @@ namespace UnityEngine
             foreach (var other in Physics.Solids().Where(c => c != this && Overlaps(c)).ToList())
             {
                 float sunk = other.Max.y - Min.y;
+                var direction = motion.normalized;
                 if (sunk > 0 && sunk <= Math.Max(0.3f, -motion.y + 0.01f))
                     transform.position += new Vector3(0, sunk, 0);
-                var hit = new ControllerColliderHit { collider = other, moveDirection = motion.normalized };
+                else
+                {
+                    // Pushed back out along the shallower horizontal axis.
+                    float x = other.Max.x - Min.x < Max.x - other.Min.x ? other.Max.x - Min.x : other.Min.x - Max.x;
+                    float z = other.Max.z - Min.z < Max.z - other.Min.z ? other.Max.z - Min.z : other.Min.z - Max.z;
+                    transform.position += Math.Abs(x) < Math.Abs(z) ? new Vector3(x, 0, 0) : new Vector3(0, 0, z);
+                    direction = new Vector3(motion.x, 0, motion.z).normalized;
+                }
+                var hit = new ControllerColliderHit { collider = other, moveDirection = direction };
                 foreach (var b in gameObject.components.OfType<MonoBehaviour>().ToList()) Engine.Send(b, "OnControllerColliderHit", hit);
             }
             velocity = (transform.position - start) / Time.deltaTime;
