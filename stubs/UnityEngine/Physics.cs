@@ -71,7 +71,7 @@ namespace UnityEngine
         {
             var start = transform.position;
             transform.position = start + motion;
-            foreach (var other in Physics.Solids().Where(c => c != this && Overlaps(c)).ToList())
+            foreach (var other in Physics.Solids().Where(c => c != this).ToList().Where(Overlaps))
             {
                 float sunk = other.Max.y - Min.y;
                 var direction = motion.normalized;
