@@ -172,6 +172,7 @@ public class HeroControl : MonoBehaviour , IGameEndActions, IGameStartWait
         else
         {
             //ターゲットが離れたら移動に戻る
+            WeaponCollider.enabled = false;
 
             if(Vector3.Distance(TargetEnemy.transform.position,transform.position) < 20)
             {
@@ -180,6 +181,7 @@ public class HeroControl : MonoBehaviour , IGameEndActions, IGameStartWait
             else
             {
                 SetTarget();
+                state = HeroState.Move;
             }
         }
     }
@@ -255,7 +257,7 @@ public class HeroControl : MonoBehaviour , IGameEndActions, IGameStartWait
         );
 
         animator.SetTrigger(Attack1Hash);
-        WeaponCollider.enabled = true;
+        WeaponCollider.enabled = false;
 
     }
 

@@ -32,7 +32,7 @@ public class TextManager : MonoBehaviour
         //リザルト用のテキストは非表示に
         for(int i= 0; i < TextMeshList.Count;i++)
         {
-            if(TextMeshList[i].GetComponent<HighScoreText>() != null)
+            if(TextMeshList[i] != null && TextMeshList[i].GetComponent<HighScoreText>() != null)
             {
                 // Result texts start hidden; because the list holds references, they can still be
                 // found and shown at game end.
@@ -74,7 +74,7 @@ public class TextManager : MonoBehaviour
         for (int i = 0; i < TextMeshList.Count; i++)
         {
             //nullのテキストだった場合は飛ばす
-            if(TextMeshList[i].gameObject == null)
+            if(TextMeshList[i] == null)
             {
                 continue;
             }

@@ -51,6 +51,22 @@ public class CastTests : Fresh
     }
 
     [Fact]
+    public void AHeroWhoseTargetGoesFarMidSwingPutsTheWeaponAwayAndWalksAfterIt()
+    {
+        Play("GameScene");
+        var hero = Find<HeroControl>("Hero_0");
+        var weapon = GameObject.Find("Hero_0 Weapon").GetComponent<Collider>();
+        var kaijin = GameObject.Find("KAIJIN");
+        Until(() => (HeroControl.HeroState)Field(hero, "state") == HeroControl.HeroState.Attack && weapon.enabled, 15);
+        kaijin.transform.position += new Vector3(0, 0, -30);
+        Engine.Frame();
+        Assert.False(weapon.enabled);
+        float far = Vector3.Distance(hero.transform.position, kaijin.transform.position);
+        Engine.RunUntil(Time.time + 1);
+        Assert.True(Vector3.Distance(hero.transform.position, kaijin.transform.position) < far - 1);
+    }
+
+    [Fact]
     public void KaijinWaitsShootsTenTimesWalksToTheNextMarkerAndStopsAtTheEnd()
     {
         Play("GameScene");
