@@ -23,7 +23,7 @@ public class CrewAnimation : MonoBehaviour
     private int GreetingStanceHash	= Animator.StringToHash("Greeting_Stance");
     private int NodLeftHash			= Animator.StringToHash("Nod_Left");
     private int NodStraightHash		= Animator.StringToHash("Nod_Straight");
-    private int NodRightHah			= Animator.StringToHash("Nod_Right");
+    private int NodRightHash			= Animator.StringToHash("Nod_Right");
     private int GreetLeftHash		= Animator.StringToHash("Greet_Left");
     private int GreetStraightHash	= Animator.StringToHash("Greet_Straight");
     private int GreetRightHash		= Animator.StringToHash("Greet_Right");

@@ -39,7 +39,7 @@ public class GameManager : MonoBehaviour
     private List<GameObject> characters;
     private bool gameendactstart;
 
-    bool ScenerLoadStart;
+    bool SceneLoadStart;
     private AsyncOperation async;   //シーンのロード状態
 
     bool GameEndCoroutineStart;
@@ -139,7 +139,7 @@ public class GameManager : MonoBehaviour
     {
         StartWait = true;
         GameEnd = false;
-        ScenerLoadStart = false;
+        SceneLoadStart = false;
         GameEndCoroutineStart = false;
         DataSaved = false;
 
@@ -262,16 +262,16 @@ public class GameManager : MonoBehaviour
         LGC[0].gameObject.SetActive(false);
 
         // Polled each frame; the scene only changes after the game-end key is released.
-        while (!ScenerLoadStart)
+        while (!SceneLoadStart)
         {
             if (inputevents.gameend)
             {
                 DEBUG_GAMEENDINPUTED = true;
 
-                ScenerLoadStart = true;
+                SceneLoadStart = true;
 
                 //ここでシーン移行
-                StartCoroutine(LoadNextScene()); ;
+                StartCoroutine(LoadNextScene());
                 yield break;
             }
             yield return null;

@@ -23,13 +23,13 @@ public class HeroControl : MonoBehaviour , IGameEndActions, IGameStartWait
     private class Enemies
     {
         public GameObject Enemyobj;
-        public ISENTOUINControl EnemyComponentHash;
-        public SENTOUINAttackCollider EnemyAttackColHash;
+        public ISENTOUINControl EnemyComponent;
+        public SENTOUINAttackCollider EnemyAttackCollider;
         public Enemies(GameObject obj)
         {
             Enemyobj = obj;
-            EnemyComponentHash = obj.GetComponent<ISENTOUINControl>();
-            EnemyAttackColHash = obj.GetComponentInChildren<SENTOUINAttackCollider>();
+            EnemyComponent = obj.GetComponent<ISENTOUINControl>();
+            EnemyAttackCollider = obj.GetComponentInChildren<SENTOUINAttackCollider>();
         }
     }
     [SerializeField]
@@ -195,7 +195,7 @@ public class HeroControl : MonoBehaviour , IGameEndActions, IGameStartWait
             {
                 if(EnemyList[i].Enemyobj == TargetEnemy)
                 {
-                    if (EnemyList[i].EnemyComponentHash.GetHP() <= 0)
+                    if (EnemyList[i].EnemyComponent.GetHP() <= 0)
                     {
                         ChangeTarget(MainEnemy);
                     }

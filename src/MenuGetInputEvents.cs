@@ -25,10 +25,10 @@ public class MenuGetInputEvents : MonoBehaviour
     /// </summary>
     public void OnGamestart(InputAction.CallbackContext action)
     {
-        GamestarInput(action.canceled);
+        GamestartInput(action.canceled);
     }
 
-    public void GamestarInput(bool gamestartState)
+    public void GamestartInput(bool gamestartState)
     {
         gamestart = gamestartState;
     }

@@ -31,10 +31,8 @@ public class PlayerActions : MonoBehaviour, IGameEndActions, IGameStartWait
     //接地判定の位置
     [SerializeField]
     private Vector3 GroundCheckPositionOffset;
-    /// <summary>
-    /// This is the sphere radius, not an offset, despite the name.
-    /// </summary>
-    private float GroundCheckRadiusOffset = (0.28f);
+    //接地判定の半径
+    private float GroundCheckRadius = 0.28f;
     //入力イベントのスクリプト
     private PlayerGetInputEvents inputevents;
     //Animatorコンポーネント
@@ -232,7 +230,7 @@ public class PlayerActions : MonoBehaviour, IGameEndActions, IGameStartWait
 
 
         // Offset and layer come from the inspector. A zero offset places the sphere at the pivot.
-        return Physics.CheckSphere(transform.position + GroundCheckPositionOffset, GroundCheckRadiusOffset, GroundLayer.value, QueryTriggerInteraction.Ignore);
+        return Physics.CheckSphere(transform.position + GroundCheckPositionOffset, GroundCheckRadius, GroundLayer.value, QueryTriggerInteraction.Ignore);
 
     }
 
