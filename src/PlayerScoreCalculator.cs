@@ -20,7 +20,7 @@ public class PlayerScoreCalculator : MonoBehaviour
     {
         // Score is add_point minus deduc_point, never below 0. For example, 10 damage and 3
         // mistakes give 7, while 2 and 5 give 0.
-        Score = add_point + -deduc_point;
+        Score = add_point - deduc_point;
 
         if(Score < 0 )
         {
